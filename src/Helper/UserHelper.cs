@@ -117,7 +117,7 @@ namespace TokenVaultManagement.Helper
                 var content = new FormUrlEncodedContent(values);
                 try
                 {
-                    using (var response = await client.PostAsync(_config.GetValue<string>("SelleDexAdminAPI") + "user/get", content))
+                    using (var response = await client.PostAsync(_config.GetValue<string>("SelleDexAdminAPI") + "/user/get", content))
                     {
                         string responseBody = await response.Content.ReadAsStringAsync();
                         Console.WriteLine(responseBody);
