@@ -12,6 +12,7 @@ var tokens = new HashSet<string>();
 
 JsonArray Table(string name) => db[name]!.AsArray();
 JsonNode? Find(string table, string key, string? id) => Table(table).FirstOrDefault(row => row![key]!.ToString() == id);
+JsonNode? Link(string? merchantId, string? userId) => Table("merchantUsers").FirstOrDefault(l => l!["merchantId"]!.ToString() == merchantId && l["userId"]!.ToString() == userId);
 int NextId(string table, string key) => Table(table).Select(row => (int)row![key]!).DefaultIfEmpty(0).Max() + 1;
 IResult Reply(int r, string m) => Results.Json(new { r, m });
 
@@ -97,14 +98,14 @@ Post("/merchant/adduser", form =>
     if (pairs.Any(p => Find("users", "uid", p!["userId"]!.ToString()) == null || Find("merchants", "merchant_id", p["merchantId"]!.ToString()) == null))
         return Reply(3, "unknown user or merchant");
     foreach (var pair in pairs)
-        if (!Table("merchantUsers").Any(l => l!["userId"]!.ToString() == pair!["userId"]!.ToString() && l["merchantId"]!.ToString() == pair["merchantId"]!.ToString()))
+        if (Link(pair!["merchantId"]!.ToString(), pair["userId"]!.ToString()) == null)
             Table("merchantUsers").Add(new JsonObject { ["userId"] = pair!["userId"]!.DeepClone(), ["merchantId"] = pair["merchantId"]!.DeepClone(), ["roles"] = new JsonArray(), ["enabled"] = 1 });
     return Reply(0, "ok");
 });
 
 Post("/merchant/user/mod", form =>
 {
-    var link = Table("merchantUsers").FirstOrDefault(l => l!["merchantId"]!.ToString() == form["mid"] && l["userId"]!.ToString() == form["uid"]);
+    var link = Link(form["mid"], form["uid"]);
     if (link == null)
         return Reply(4, "the user is not linked to the merchant");
     link["roles"] = JsonNode.Parse(form["roles"].ToString());
