@@ -44,15 +44,14 @@ namespace TokenVaultManagement.Helper
             {
                 try
                 {
-                    var httpClient = new HttpClient();
-                    var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, (_config.GetValue<string>("SelleDexAdminAPI") + "/v2/vault/get"));
+                    using var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, (_config.GetValue<string>("SelleDexAdminAPI") + "/v2/vault/get"));
                     httpRequestMessage.Headers.Add("Authorization", "Bearer " + vaultListModel.token);
 
                     var content = new FormUrlEncodedContent(values);
                     httpRequestMessage.Content = content;
 
 
-                    HttpResponseMessage httpResponse = await httpClient.SendAsync(httpRequestMessage);
+                    using HttpResponseMessage httpResponse = await client.SendAsync(httpRequestMessage);
                     // Throws on any non-2xx status, which the catch turns into null, so an error
                     // reply never reaches the deserializer here.
                     httpResponse.EnsureSuccessStatusCode();
@@ -94,15 +93,14 @@ namespace TokenVaultManagement.Helper
             {
                 try
                 {
-                    var httpClient = new HttpClient();
-                    var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, (_config.GetValue<string>("SelleDexAdminAPI") + "/v2/vault/get"));
+                    using var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, (_config.GetValue<string>("SelleDexAdminAPI") + "/v2/vault/get"));
                     httpRequestMessage.Headers.Add("Authorization", "Bearer " + vaultGetById.token);
 
                     var content = new FormUrlEncodedContent(values);
                     httpRequestMessage.Content = content;
 
 
-                    HttpResponseMessage httpResponse = await httpClient.SendAsync(httpRequestMessage);
+                    using HttpResponseMessage httpResponse = await client.SendAsync(httpRequestMessage);
                     httpResponse.EnsureSuccessStatusCode();
 
                     var responseBody = await httpResponse.Content.ReadAsStringAsync();

@@ -1,3 +1,4 @@
+using System.Diagnostics.Metrics;
 using System.Net;
 
 namespace TokenVaultManagement.Tests;
@@ -54,6 +55,22 @@ public class ScreenTests(PortalFixture fixture)
         Assert.Contains("<a href=\"/Vault/Fields/3\">Members</a>", page);
         Assert.Contains("<a href=\"/Vault/Fields/4\">Orders</a>", page);
         Assert.DoesNotContain("Cards", page);
+    }
+
+    [Fact]
+    public async Task VaultPagesLeaveNoConnectionToTheApiOpen()
+    {
+        long open = 0;
+        using var listener = new MeterListener();
+        listener.InstrumentPublished = (instrument, l) => { if (instrument.Name == "kestrel.active_connections") l.EnableMeasurementEvents(instrument); };
+        listener.SetMeasurementEventCallback<long>((_, change, _, _) => Interlocked.Add(ref open, change));
+        listener.Start();
+
+        var browser = await SignedIn();
+        await browser.GetStringAsync("/Vault");
+        await browser.GetStringAsync("/Vault/Fields/3");
+        for (var i = 0; i < 50 && Interlocked.Read(ref open) > 0; i++) await Task.Delay(100);
+        Assert.Equal(0, Interlocked.Read(ref open));
     }
 
     [Fact]
