@@ -23,7 +23,7 @@ namespace TokenVaultManagement.Helper
             _hostingEnvironment = hostEnvironment;
         }
 
-        #region AeccountsAPI
+        #region AccountsAPI
         //登入
         public async Task<LoginResponse> LoginAPI(LoginModel loginModel)
         {

@@ -19,7 +19,7 @@ namespace TokenVaultManagement.Helper
             _hostingEnvironment = hostEnvironment;
         }
 
-        #region AmdinAPI
+        #region AdminAPI
         public async Task<AdminAddResponse> AdminAddAPI(AdminAddModel adminAddModel)
         {
             AdminAddResponse res = new AdminAddResponse();
