@@ -13,7 +13,7 @@ namespace TokenVaultManagement.Controllers
         private readonly IConfiguration _configuration;
         private readonly IWebHostEnvironment _webHostEnvironment;
         private readonly VaultHelper vaultHelper;
-        public VaultController(IWebHostEnvironment webHostEnvironment, IConfiguration configuration, ILogger<HomeController> logger)
+        public VaultController(IWebHostEnvironment webHostEnvironment, IConfiguration configuration, ILogger<VaultController> logger)
         {
             _configuration = configuration;
             _webHostEnvironment = webHostEnvironment;
