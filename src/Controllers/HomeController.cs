@@ -40,9 +40,9 @@ namespace TokenVaultManagement.Controllers
             MerchantListResponse merchantListResponse = await merchantHelper.MerchantListAPI(merchantListModel);
             if (merchantListResponse != null)
             {
-                // The service signals success with r equal to "0"; any other value renders the
+                // The service signals success with r equal to 0; any other value renders the
                 // page without a merchant list.
-                if (merchantListResponse.r.ToString() == "0")
+                if (merchantListResponse.r == 0)
                 {
                     ViewBag.merchantList = merchantListResponse;
                     // A merchant chosen through the query string is stored and returned early. On

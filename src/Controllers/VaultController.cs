@@ -36,10 +36,10 @@ namespace TokenVaultManagement.Controllers
             if (int.TryParse(merchantId, out int id))
                 vaultList.Merchant_id = id;
             var vaultListResponse = await vaultHelper.VaultListAPI(vaultList);
-            // A response code of "0" is taken as success. On any other code, or a null response,
+            // A response code of 0 is taken as success. On any other code, or a null response,
             // the same view is returned without ViewBag.vaultList, so the view must handle that
             // entry being absent.
-            if (vaultListResponse != null && vaultListResponse.r.ToString() == "0")
+            if (vaultListResponse != null && vaultListResponse.r == 0)
             {
                 ViewBag.vaultList = vaultListResponse;
                 return View();
@@ -62,7 +62,7 @@ namespace TokenVaultManagement.Controllers
             if (int.TryParse(merchantId, out int id))
                 vaultGetById.Merchant_id = id;
             var fieldListResponse = await vaultHelper.VaultGetByIdAPI(vaultGetById);
-            if (fieldListResponse != null && fieldListResponse.r.ToString() == "0")
+            if (fieldListResponse != null && fieldListResponse.r == 0)
             {
                 ViewBag.fieldList = fieldListResponse;
                 return View();
@@ -83,7 +83,7 @@ namespace TokenVaultManagement.Controllers
 
             var maskListResponse = await vaultHelper.VaultGetByIdAPI(vaultGetById);
 
-            if (maskListResponse != null && maskListResponse.r.ToString() == "0")
+            if (maskListResponse != null && maskListResponse.r == 0)
             {
                 // Only the entry whose id equals the requested field_id is kept, so the view sees
                 // a single field. If no field matches, the list is empty. If the response has no
@@ -115,7 +115,7 @@ namespace TokenVaultManagement.Controllers
 
             var userListResponse = await vaultHelper.VaultGetByIdAPI(vaultGetById);
 
-            if (userListResponse != null && userListResponse.r.ToString() == "0")
+            if (userListResponse != null && userListResponse.r == 0)
             {
                 // Same filtering as Masks: only the chosen field_id is kept. r, m and info are
                 // copied so the view gets the same status fields.

@@ -75,11 +75,8 @@ namespace TokenVaultManagement.ViewModels.User
         public int? gender { get; set; } = 1;
         [Required]
         public int? education { get; set; } = 1;
-        /// <summary>
-        /// .Date strips a time part, though 1990-01-01 already has none.
-        /// </summary>
         [Required]
-        public DateTime birthdate { get; set; } = new DateTime(1990,1,1).Date;
+        public DateTime birthdate { get; set; } = new DateTime(1990,1,1);
         /// <summary>
         /// Every new user gets one question, one mobile phone and one home address as placeholders
         /// unless the caller replaces them.
