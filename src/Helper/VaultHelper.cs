@@ -33,22 +33,19 @@ namespace TokenVaultManagement.Helper
 
             // The form key is "Merchant_id" with this exact casing, unlike the lower-case keys
             // used elsewhere.
-            string merchant_id = vaultListModel.Merchant_id.ToString();
-
             var values = new Dictionary<string, string>
             {
-                 { "Merchant_id", merchant_id }
+                 { "Merchant_id", vaultListModel.Merchant_id.ToString() }
             };
 
             using (var client = new HttpClient())
             {
                 try
                 {
-                    using var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, (_config.GetValue<string>("SelleDexAdminAPI") + "/v2/vault/get"));
+                    using var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, _config.GetValue<string>("SelleDexAdminAPI") + "/v2/vault/get");
                     httpRequestMessage.Headers.Add("Authorization", "Bearer " + vaultListModel.token);
 
-                    var content = new FormUrlEncodedContent(values);
-                    httpRequestMessage.Content = content;
+                    httpRequestMessage.Content = new FormUrlEncodedContent(values);
 
 
                     using HttpResponseMessage httpResponse = await client.SendAsync(httpRequestMessage);
@@ -80,11 +77,9 @@ namespace TokenVaultManagement.Helper
         {
             VaultGetByIdResponse r = new VaultGetByIdResponse();
 
-            string merchant_id = vaultGetById.Merchant_id.ToString();
-
             var values = new Dictionary<string, string>
             {
-                 { "Merchant_id", merchant_id },
+                 { "Merchant_id", vaultGetById.Merchant_id.ToString() },
                  { "id", vaultGetById.id.ToString() },
                  { "info", vaultGetById.info }
             };
@@ -93,11 +88,10 @@ namespace TokenVaultManagement.Helper
             {
                 try
                 {
-                    using var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, (_config.GetValue<string>("SelleDexAdminAPI") + "/v2/vault/get"));
+                    using var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, _config.GetValue<string>("SelleDexAdminAPI") + "/v2/vault/get");
                     httpRequestMessage.Headers.Add("Authorization", "Bearer " + vaultGetById.token);
 
-                    var content = new FormUrlEncodedContent(values);
-                    httpRequestMessage.Content = content;
+                    httpRequestMessage.Content = new FormUrlEncodedContent(values);
 
 
                     using HttpResponseMessage httpResponse = await client.SendAsync(httpRequestMessage);
